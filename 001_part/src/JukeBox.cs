@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class JukeBox : MonoBehaviour 
+{	
+	/// <summary>
+	/// Persisting the whole object carries its components and children across scene loads.
+	/// </summary>
+	public virtual void Start() => UnityEngine.Object.DontDestroyOnLoad(gameObject);
+	
+	public virtual void Main() {}
+}
