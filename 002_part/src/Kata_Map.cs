@@ -102,6 +102,7 @@ public class Kata_Map : MonoBehaviour {
 
                 int result = System.Convert.ToInt32(format);
                 m_bScoreSubmitted = true;
+                KAPI.Instance.SubmitScore(result);
             }
         }
 
