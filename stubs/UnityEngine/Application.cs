@@ -22,7 +22,7 @@ namespace UnityEngine {
         /// <summary>This run comes from a local file, which is on no portal.</summary>
         public static readonly string absoluteURL = new Uri(AppContext.BaseDirectory).AbsoluteUri;
         /// <summary>Stand-in: set by Quit; the program ends after that frame.</summary>
-        public static bool hasQuit { get; private set; }
+        public static bool hasQuit;
 
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float until)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
         static bool building, busy, additive;
