@@ -47,8 +47,9 @@ public static class Program {
             else Console.WriteLine("no object " + words[1]);
             return;
         case "show" when words.Length > 1:
-            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
-                if (go.name.Contains(rest)) Console.WriteLine(Show(go));
+            var found = UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().Where(go => go.name.Contains(rest)).ToArray();
+            foreach (var go in found) Console.WriteLine(Show(go));
+            if (found.Length == 0) Console.WriteLine("no object " + rest);
             return;
         }
         Console.WriteLine("unknown command: " + line.Trim());

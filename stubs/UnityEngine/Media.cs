@@ -32,8 +32,7 @@ namespace UnityEngine {
 
     public class Texture2D : Object {
         Color[] pixels;
-        public int width { get; private set; }
-        public int height { get; private set; }
+        int width, height;
 
         public Texture2D (int width, int height) {
             this.width = width;
