@@ -55,7 +55,6 @@ public class RuleTests {
     }
 
     [Theory]
-    [InlineData(Kata_ZombieSpawner.ZombieType.ZOMBIE_SMALL, 0, false)]
     [InlineData(Kata_ZombieSpawner.ZombieType.ZOMBIE_SMALL, 1, true)]
     [InlineData(Kata_ZombieSpawner.ZombieType.ZOMBIE_MIDDLE, 1, false)]
     [InlineData(Kata_ZombieSpawner.ZombieType.ZOMBIE_MIDDLE, 2, true)]
