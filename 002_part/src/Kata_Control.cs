@@ -63,6 +63,7 @@ public class Kata_Control : MonoBehaviour {
                 // the ball.
                 var forward = Camera.main.transform.forward;
                 forward.y = 0;
+                forward.Normalize();
 
                 rigidbody.AddForce(forward * m_Speed * Time.deltaTime);
             }
