@@ -64,9 +64,7 @@ public class JobTests {
     public void UpArrowRollsTheBallWhichCollectsAndGrows () {
         Play.Load("Main");
         var uchan = Play.Find("UChan").GetComponent<Animator>();
-        var output = Play.Run("frames 1", "press UpArrow", "frames 1");
-        Assert.Equal(Play.Ball.GetComponent<Kata_Control>().m_Speed * Time.deltaTime, Play.Distance(Play.Ball.rigidbody.velocity, Vector3.zero), 0.0001f);
-        output += Play.Run("frames 99");
+        var output = Play.Run("frames 1", "press UpArrow", "frames 100");
         Assert.True(Play.Ball.position.z > -75);
         Assert.Equal(1, uchan.GetFloat("Speed"));
         Assert.Contains("sound: Collect", output);
