@@ -31,7 +31,7 @@ public class Kata_Zombie : MonoBehaviour
 	{	
 		// Same centre as the builder's tile (0,0) origin, so grid coordinates count from the maze
 		// corner; 21 tiles give 10.5 wall widths.
-		m_StartPosition = new Vector3(((LabyrintheBuilder.TileNumber / 2.0f) ) * LabyrintheBuilder.m_WallSize.x, 52.25f, ((LabyrintheBuilder.TileNumber / 2.0f) ) * LabyrintheBuilder.m_WallSize.z);
+		m_StartPosition = new Vector3((LabyrintheBuilder.TileNumber / 2.0f) * LabyrintheBuilder.m_WallSize.x, 52.25f, (LabyrintheBuilder.TileNumber / 2.0f) * LabyrintheBuilder.m_WallSize.z);
         	
 		m_BasePosition = transform.position;
         	
@@ -42,9 +42,7 @@ public class Kata_Zombie : MonoBehaviour
 	{
 		// Abs works because tiles are laid out in the negative x and z direction from the start
 		// corner.
-		Point l_Pos = new Point(Mathf.RoundToInt(Mathf.Abs(transform.position.x - m_StartPosition.x) / LabyrintheBuilder.m_WallSize.x), Mathf.RoundToInt(Mathf.Abs(transform.position.z - m_StartPosition.z) / LabyrintheBuilder.m_WallSize.z));
-
-		return l_Pos;
+		return new Point(Mathf.RoundToInt(Mathf.Abs(transform.position.x - m_StartPosition.x) / LabyrintheBuilder.m_WallSize.x), Mathf.RoundToInt(Mathf.Abs(transform.position.z - m_StartPosition.z) / LabyrintheBuilder.m_WallSize.z));
 	}
 	// Update is called once per frame
 	void Update ()
@@ -55,9 +53,8 @@ public class Kata_Zombie : MonoBehaviour
 			{
                 m_Animator.SetFloat("Speed", 0);
                 Point l_Pos = GetZombieGridPosition();
-				// The upper bound is exclusive, so targets span tiles 0 to 20, matching a
-				// TileNumber of 21.
-				m_CurrentTarget = new Point(Random.Range(0, 21), Random.Range(0, 21));
+				// The upper bound is exclusive, so targets span every tile of the grid.
+				m_CurrentTarget = new Point(Random.Range(0, LabyrintheBuilder.TileNumber), Random.Range(0, LabyrintheBuilder.TileNumber));
 				
 				// A wall target is simply retried on a later frame, since no waypoints are added.
 				if(IsWalkable(m_CurrentTarget))
@@ -177,10 +174,10 @@ public class Kata_Zombie : MonoBehaviour
 		m_CloseList.Add(Start);
 		
 		
-		bool End1 = (m_OpenList.Count == 0);
+		bool Exhausted = (m_OpenList.Count == 0);
 		bool Found = false;
 		
-		while(!End1 && !Found)
+		while(!Exhausted && !Found)
 		{
 			float minLength = float.PositiveInfinity;
 			Point tempPoint = null;
@@ -227,12 +224,12 @@ public class Kata_Zombie : MonoBehaviour
 			}
 			else
 			{
-				End1 = true;
+				Exhausted = true;
 			}
 			
 			if(m_OpenList.Count == 0)
 			{
-				End1 = true;
+				Exhausted = true;
 			}
 		}
 		
