@@ -61,8 +61,8 @@ public class Kata_Map : MonoBehaviour {
 
     private void Update () {
         for (var i = 0; i < m_entity.Count; i++) {
-            // Entities turned into SimpleObject have been absorbed; their marker is hidden once
-            // and is not moved after that.
+            // Entities turned into SimpleObject have been absorbed; their marker is hidden once,
+            // and a hidden marker still follows its entity.
             if (m_entity[i].layer == Kata_Game.SimpleObjectLayerIndex && m_entityMap[i].activeInHierarchy) {
                 m_entityMap[i].SetActive(false);
             }
@@ -126,49 +126,49 @@ public class Kata_Map : MonoBehaviour {
 
         switch (entityType) {
         case Map_Entity.Player:
-            var go = new GameObject("Map_Player");
-            go.transform.position = m_MapStart.transform.position;
-            go.transform.parent = m_MapStart.transform;
+            var playerMarker = new GameObject("Map_Player");
+            playerMarker.transform.position = m_MapStart.transform.position;
+            playerMarker.transform.parent = m_MapStart.transform;
 
-            var img = go.AddComponent<SpriteRenderer>();
-            img.sprite = m_PlayerSprite;
-            img.sortingOrder = 1;
-            m_entityMap.Add(go);
+            var playerImage = playerMarker.AddComponent<SpriteRenderer>();
+            playerImage.sprite = m_PlayerSprite;
+            playerImage.sortingOrder = 1;
+            m_entityMap.Add(playerMarker);
             break;
 
         // Zombie and player markers are not placed here; Update places them on its next pass.
         case Map_Entity.Zombie:
-            var go1  = new GameObject("Map_Player");
-            go1.transform.position = m_MapStart.transform.position;
-            go1.transform.parent = m_MapStart.transform;
+            var zombieMarker = new GameObject("Map_Player");
+            zombieMarker.transform.position = m_MapStart.transform.position;
+            zombieMarker.transform.parent = m_MapStart.transform;
 
-            var img1 = go1.AddComponent<SpriteRenderer>();
-            img1.sprite = m_ZombieSprite;
-            img1.sortingOrder = 1;
-            m_entityMap.Add(go1);
+            var zombieImage = zombieMarker.AddComponent<SpriteRenderer>();
+            zombieImage.sprite = m_ZombieSprite;
+            zombieImage.sortingOrder = 1;
+            m_entityMap.Add(zombieMarker);
             break;
         case Map_Entity.Collectible:
-            var go2 = new GameObject("Map_Collectible");
-            go2.transform.position = m_MapStart.transform.position;
-            go2.transform.parent = m_MapStart.transform;
+            var collectibleMarker = new GameObject("Map_Collectible");
+            collectibleMarker.transform.position = m_MapStart.transform.position;
+            collectibleMarker.transform.parent = m_MapStart.transform;
 
-            var img2 = go2.AddComponent<SpriteRenderer>();
-            img2.sprite = m_CollectibleSprite;
-            img2.sortingOrder = 1;
-            m_entityMap.Add(go2);
+            var collectibleImage = collectibleMarker.AddComponent<SpriteRenderer>();
+            collectibleImage.sprite = m_CollectibleSprite;
+            collectibleImage.sortingOrder = 1;
+            m_entityMap.Add(collectibleMarker);
             SetEntityMapPosition(m_entity.Count - 1);
             break;
         case Map_Entity.Spawner:
-            var go3 = new GameObject("Map_Exit");
-            go3.transform.position = m_MapStart.transform.position;
-            go3.transform.parent = m_MapStart.transform;
+            var exitMarker = new GameObject("Map_Exit");
+            exitMarker.transform.position = m_MapStart.transform.position;
+            exitMarker.transform.parent = m_MapStart.transform;
 
-            var img3 = go3.AddComponent<SpriteRenderer>();
-            img3.sprite = m_ExitSprite;
-            img3.sortingOrder = 1;
+            var exitImage = exitMarker.AddComponent<SpriteRenderer>();
+            exitImage.sprite = m_ExitSprite;
+            exitImage.sortingOrder = 1;
             // The exit marker stays hidden until the percentage reaches 100.
-            img3.enabled =false;
-            m_entityMap.Add(go3);
+            exitImage.enabled =false;
+            m_entityMap.Add(exitMarker);
             SetEntityMapPosition(m_entity.Count - 1);
             m_ExitIndex = m_entity.Count - 1;
             break;
