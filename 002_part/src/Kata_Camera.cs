@@ -26,9 +26,9 @@ public class Kata_Camera : MonoBehaviour {
     private void Start () {
         // Yaw and pitch start from the camera's placed rotation, so its pitch is kept from then
         // on.
-        var position = transform.eulerAngles;
-        x = position.y;
-        y = position.x;
+        var angles = transform.eulerAngles;
+        x = angles.y;
+        y = angles.x;
 
         // Make the rigid body not change rotation
         if (rigidbody)
