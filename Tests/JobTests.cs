@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of the plan, through the scenes as the program runs them.</summary>
+/// <summary>One test for each thing the game does, through the scenes as the program runs them.</summary>
 public class JobTests {
     [Fact]
     public void SiteLockRedirectsThePageAndTheMenuNeverLoads () {

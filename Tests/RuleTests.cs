@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on. Small.png: start at column 10 of row 1 with three collectibles below it,
+/// <summary>The rules that the game rests on. Small.png: start at column 10 of row 1 with three collectibles below it,
 /// the spawner at row 6, walls at columns 4-7 and 13-16 of row 8, teleports of blue 100 and 200 at row 1 whose
 /// gates stand crosswise at row 10.</summary>
 public class RuleTests {
