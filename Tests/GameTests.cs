@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>One test for each thing the game does, through the scenes as the program runs them.</summary>
-public class JobTests {
+public class GameTests {
     [Fact]
     public void SiteLockRedirectsThePageAndTheMenuNeverLoads () {
         var output = Play.Load("Lock") + Play.Run("frames 10");
